@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour yet; both methods are empty.
+/// </summary>
+public class DestroyAfterTime : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+       
+    }
+}
