@@ -105,13 +105,18 @@ namespace UnityEngine
     {
         /// <summary>The world position; children keep theirs when the parent changes.</summary>
         public Vector3 position;
-        Transform p;
+        Transform parentTransform;
         readonly List<Transform> children = new List<Transform>();
 
         public Transform parent
         {
-            get => p;
-            set { p?.children.Remove(this); p = value; p?.children.Add(this); }
+            get => parentTransform;
+            set
+            {
+                parentTransform?.children.Remove(this);
+                parentTransform = value;
+                parentTransform?.children.Add(this);
+            }
         }
 
         /// <summary>Turns the children, and theirs, about this position by eulers.z degrees.</summary>
