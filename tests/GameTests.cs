@@ -7,7 +7,8 @@ using Xunit;
 
 /// <summary>
 /// Runs the game's scripts in the scene that play/ builds, stepping the engine as the program does.
-/// Each test keeps save.fdt in a folder of its own.
+/// Each test keeps save.fdt in a folder of its own; the engine's scene is static, so the tests stay in
+/// one class and run one after another.
 /// </summary>
 public class GameTests : IDisposable
 {
