@@ -57,6 +57,9 @@ public class collsionHandler : MonoBehaviour
                 print("same");
                 
 
+                // Untagged, so Save below no longer finds the stuck ball that Destroy only removes
+                // at the end of the frame.
+                collision.gameObject.tag = "Untagged";
                 Destroy(collision.gameObject);
                 // Names must parse as integers, or int.Parse throws here.
                 int c = int.Parse(gameObject.name) + int.Parse(gameObject.name);
@@ -66,6 +69,7 @@ public class collsionHandler : MonoBehaviour
                 // Destroy is deferred to the end of the frame, so reading this ball's material
                 // after it still works.
                 AddEffect(GetComponent<Renderer>().material.color);
+                loadManager.Save();
             }
             if (collision.gameObject.tag != "main" && collision.gameObject.name != gameObject.name)
             {
@@ -81,6 +85,7 @@ public class collsionHandler : MonoBehaviour
                 }
 
                 AddEffect((GetComponent<Renderer>().material.color + collision.gameObject.GetComponent<Renderer>().material.color)/2f);
+                collision.gameObject.tag = "Untagged";
                 Destroy(collision.gameObject);
                 Destroy(gameObject);
                 loadManager.Save();

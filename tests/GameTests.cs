@@ -178,6 +178,14 @@ public class GameTests : IDisposable
         GameObject[] flying = GameObject.FindGameObjectsWithTag("ballPrefab");
         Assert.DoesNotContain(ball, flying);
         Assert.Contains(Assert.Single(flying.Except(before)).name, spawned);
+        if (number != 1)
+        {
+            // The unequal branch saves with the stuck ball already gone.
+            using (BinaryReader save = new BinaryReader(File.OpenRead(Path.Combine(folder, "save.fdt"))))
+            {
+                Assert.Equal(0, save.ReadInt32());
+            }
+        }
     }
 
     [Fact]
