@@ -36,14 +36,16 @@ public class manager : MonoBehaviour
 
     }
     /// <summary>
-    /// For each new highest value seen, toggles the matching indicator; an active one is switched
-    /// off rather than kept.
+    /// Toggles the indicator of the highest value held; an active one is switched off rather than
+    /// kept.
     /// </summary>
     public void SetEffect()
     {
 
         GameObject[] balls = GameObject.FindGameObjectsWithTag("ball");
 
+        int top = 0;
+        for (int i = 0; i < balls.Length; i++) { top = Math.Max(top, int.Parse(balls[i].name)); }
         int hg = 0;
         for (int i = 0; i < balls.Length; i++)
         {
@@ -53,7 +55,7 @@ public class manager : MonoBehaviour
                 hg = int.Parse(balls[i].name);
                 for (int t = 0; t < effectList.Length; t++)
                 {
-                    if (effectList[t].name == balls[i].name)
+                    if (effectList[t].name == balls[i].name && hg == top)
                     {
                         if (effectList[t].active==false)
                         {

@@ -227,5 +227,15 @@ public class GameTests : IDisposable
         Assert.Equal(indicator.GetComponent<RawImage>().color, mn.pEffect.GetComponent<ParticleSystem>().startColor);
         mn.SetEffect();
         Assert.False(indicator.active);
+
+        // A 2 found before the 4 lights nothing: only the highest value's indicator is toggled.
+        using (BinaryWriter save = new BinaryWriter(File.Create(Path.Combine(folder, "save.fdt"))))
+        {
+            save.Write(2);
+            foreach (string name in new[] { "2", "4" }) { save.Write(name); save.Write(5f); save.Write(0f); save.Write(0f); }
+        }
+        Load();
+        mn = GameObject.FindGameObjectWithTag("manager").GetComponent<manager>();
+        Assert.Equal(new[] { "4" }, mn.effectList.Where(e => e.active).Select(e => e.name));
     }
 }
