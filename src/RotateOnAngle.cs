@@ -40,15 +40,14 @@ public class RotateOnAngle : MonoBehaviour
     void FixedUpdate()
     {
 
-        // If changeSpeed does not divide the gap evenly, z overshoots and keeps oscillating around
-        // target.
+        // z stops at target, even where changeSpeed does not divide the gap evenly.
         if (target > z)
         {
-            z = z + changeSpeed;
+            z = Mathf.Min(z + changeSpeed, target);
         }
         if (target < z)
         {
-            z = z - changeSpeed;
+            z = Mathf.Max(z - changeSpeed, target);
         }
         Rotate();
     }

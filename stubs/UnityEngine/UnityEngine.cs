@@ -192,6 +192,8 @@ namespace UnityEngine
     {
         public static float Cos(float radians) => (float)Math.Cos(radians);
         public static float Sin(float radians) => (float)Math.Sin(radians);
+        public static float Min(float a, float b) => Math.Min(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     public static class Time
