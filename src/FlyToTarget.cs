@@ -32,7 +32,7 @@ public class FlyToTarget : MonoBehaviour {
     }
     public void ReturnToStartingPoint()
     {
-        this.transform.position = new Vector3(StartingPoint.x, StartingPoint.y, StartingPoint.z); ;
+        this.transform.position = StartingPoint;
     }
     public void SetSpeed()
     {

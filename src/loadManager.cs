@@ -81,8 +81,8 @@ public class loadManager : MonoBehaviour
                         // Restored balls are inert to collisionHandler from the start, as stuck
                         // balls are.
                         obj.GetComponent<collsionHandler>().act = false;
-                        obj.GetComponent<FlyToTarget>().startTarget = new Vector3(obj_pos.x, obj_pos.y, obj_pos.z);
-                        obj.transform.position = new Vector3(0, 0, 0);
+                        obj.GetComponent<FlyToTarget>().startTarget = obj_pos;
+                        obj.transform.position = Vector3.zero;
                         obj.transform.parent = GameObject.FindGameObjectWithTag("main").transform;
                         obj.tag = "ball";
                     }
