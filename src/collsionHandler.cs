@@ -37,8 +37,8 @@ public class collsionHandler : MonoBehaviour
 
 
                 // Values 0 and 1 out of 0..9 give a 2-ball, so about 20% of hits spawn a 2.
-                int count = Random.Range(0, 10);
-                if (count < 2)
+                int roll = Random.Range(0, 10);
+                if (roll < 2)
                 {
                     inst.instObj(2);
                 }
@@ -62,9 +62,9 @@ public class collsionHandler : MonoBehaviour
                 collision.gameObject.tag = "Untagged";
                 Destroy(collision.gameObject);
                 // Names must parse as integers, or int.Parse throws here.
-                int c = int.Parse(gameObject.name) + int.Parse(gameObject.name);
-                print(c);
-                inst.instObj(c);
+                int merged = int.Parse(gameObject.name) + int.Parse(gameObject.name);
+                print(merged);
+                inst.instObj(merged);
                 Destroy(gameObject);
                 // Destroy is deferred to the end of the frame, so reading this ball's material
                 // after it still works.
@@ -74,8 +74,8 @@ public class collsionHandler : MonoBehaviour
             if (collision.gameObject.tag != "main" && collision.gameObject.name != gameObject.name)
             {
                 // Unequal balls: 50% chance the replacement is a 2.
-                int count = Random.Range(0, 10);
-                if (count < 5)
+                int roll = Random.Range(0, 10);
+                if (roll < 5)
                 {
                     inst.instObj(2);
                 }
