@@ -15,19 +15,19 @@ public class InstManager : MonoBehaviour
     {
     }
     /// <summary>
-    /// Spawns a copy of the prefab whose name equals i; if none matches, nothing spawns.
+    /// Spawns a copy of the prefab whose name is the given number; if none matches, nothing spawns.
     /// </summary>
-    public void instObj(int i)
+    public void instObj(int number)
     {
         // While false, requests are dropped for 0.1 s, so two collisions in one burst spawn only
         // one ball.
         if (ready)
         {
             print("instantiating..");
-            string sr = i.ToString();
+            string ballName = number.ToString();
             for (int x = 0; x < ballsList.Length; x++)
             {
-                if (ballsList[x].name == sr)
+                if (ballsList[x].name == ballName)
                 {
                     GameObject obj = Instantiate(ballsList[x]);
                     // Instantiate appends "(Clone)"; restoring the name keeps merge matching and

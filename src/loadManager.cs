@@ -18,10 +18,10 @@ public class loadManager : MonoBehaviour
 
         print(Application.persistentDataPath);
         // Only balls tagged "ball", i.e. those already stuck, are saved.
-        GameObject[] ball = GameObject.FindGameObjectsWithTag("ball");
-        Object[] array = new Object[ball.Length];
+        GameObject[] balls = GameObject.FindGameObjectsWithTag("ball");
+        Object[] array = new Object[balls.Length];
         for(int x = 0; x<array.Length;x++){
-            array[x]=new Object(ball[x]);
+            array[x]=new Object(balls[x]);
             print("Object name:" + array[x].name + " Position: x:" + array[x].x + " y:" + array[x].y + " z:" + array[x].z);
         }
             

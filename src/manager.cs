@@ -46,16 +46,16 @@ public class manager : MonoBehaviour
 
         int top = 0;
         for (int i = 0; i < balls.Length; i++) { top = Math.Max(top, int.Parse(balls[i].name)); }
-        int hg = 0;
+        int highest = 0;
         for (int i = 0; i < balls.Length; i++)
         {
             // Names must parse as integers, or this throws.
-            if (int.Parse(balls[i].name) > hg)
+            if (int.Parse(balls[i].name) > highest)
             {
-                hg = int.Parse(balls[i].name);
+                highest = int.Parse(balls[i].name);
                 for (int t = 0; t < effectList.Length; t++)
                 {
-                    if (effectList[t].name == balls[i].name && hg == top)
+                    if (effectList[t].name == balls[i].name && highest == top)
                     {
                         if (effectList[t].active==false)
                         {
