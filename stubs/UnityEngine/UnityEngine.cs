@@ -1,5 +1,5 @@
 // A plain stand-in for the Unity engine, not Unity itself: only the types and members that the
-// game's scripts, play/ and the tests call, written from those calls and from shared/ENGINE.md.
+// game's scripts, play/ and the tests call, written from those calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
